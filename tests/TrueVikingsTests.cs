@@ -83,7 +83,7 @@ public class TrueVikingsTests
         var server = new ZNet(true);
         var client = new ZNet(false);
         ZNet.Connect(server, client, "client-1");
-        var callBack = typeof(TrueVikings.Patches.ZNetPatch.Patch).GetMethod("RPC_TrueVikingServerHandShake", BindingFlags.NonPublic | BindingFlags.Static);
+        var callBack = typeof(TrueVikings.Patches.ZNetPatch.RegisterHandshakes).GetMethod("RPC_TrueVikingServerHandShake", BindingFlags.NonPublic | BindingFlags.Static);
         Assert.Empty(Capture(() =>
         {
             server.Update();

@@ -22,7 +22,7 @@ public static class ZNetPatch
     }
 
     [HarmonyPatch(typeof(ZNet), "OnNewConnection")]
-    public static class Patch
+    public static class RegisterHandshakes
     {
         /// <summary>
         /// The server registers the handler a client calls back; the client registers the handler
@@ -81,7 +81,7 @@ public static class ZNetPatch
     }
 
     [HarmonyPatch(typeof(ZNet), "RPC_ServerHandshake")]
-    public static class Patch3
+    public static class ReplaceServerHandshake
     {
         /// <summary>
         /// Instead of the game's own handshake, the server asks the client to call back, and
