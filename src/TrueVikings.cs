@@ -4,7 +4,7 @@ using TrueVikings.Patches;
 
 namespace TrueVikings;
 
-[BepInPlugin("true_vikings", "True vikings", "0.0.1")]
+[BepInPlugin("true_vikings", "True vikings", version)]
 public class TrueVikings : BaseUnityPlugin
 {
     private void Awake()
