@@ -71,7 +71,7 @@ public static class ZNetPatch
 
                 FieldInfo m_serverPassword = type.GetField("m_serverPassword", BindingFlags.Static | BindingFlags.NonPublic);
                 string serverPassword = (string)m_serverPassword.GetValue(__instance);
-                // Clients are told a password is required only when one is set, whether null or
+                // Clients are told a password is required only when one is set, neither null nor
                 // empty.
                 bool needPassword = !string.IsNullOrEmpty(serverPassword);
                 peer.m_rpc.Invoke("ClientHandshake", needPassword);
