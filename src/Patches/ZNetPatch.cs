@@ -66,11 +66,11 @@ public static class ZNetPatch
                 Type type = __instance.GetType();
 
 
-                MethodInfo ClearPlayerData = type.GetMethod("ClearPlayerData", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(ZNetPeer) }, null);
-                ClearPlayerData.Invoke(__instance, new object[] { peer });
+                MethodInfo clearPlayerData = type.GetMethod("ClearPlayerData", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(ZNetPeer) }, null);
+                clearPlayerData.Invoke(__instance, new object[] { peer });
 
-                FieldInfo m_serverPassword = type.GetField("m_serverPassword", BindingFlags.Static | BindingFlags.NonPublic);
-                string serverPassword = (string)m_serverPassword.GetValue(__instance);
+                FieldInfo serverPasswordField = type.GetField("m_serverPassword", BindingFlags.Static | BindingFlags.NonPublic);
+                string serverPassword = (string)serverPasswordField.GetValue(__instance);
                 // Clients are told a password is required only when one is set, neither null nor
                 // empty.
                 bool needPassword = !string.IsNullOrEmpty(serverPassword);
